@@ -127,6 +127,7 @@ public class GameOverUI : ScreenBase
                     if (!SavesManager.Instance.ReviveShown)
                     {
                         crossPromoShown = true;
+                        TelbetorPromo.RequestTelbetorPromo();
                     }
                     else
                     {
@@ -271,6 +272,7 @@ public class GameOverUI : ScreenBase
             if(shouldShowCrossPromo)
             {
                 crossPromoShown = true;
+                TelbetorPromo.RequestTelbetorPromo();
             }
         }
     }
@@ -399,6 +401,10 @@ public class GameOverUI : ScreenBase
         {
             SfxManager.Instance.PlayClickSound();
         }
+        if (!SavesManager.Instance.GdprWindowShown)
+        {
+            Application.OpenURL(rateUsUrl);
+        }
     }
 
     public void OnClickLeaderboard()
@@ -488,6 +494,8 @@ public class GameOverUI : ScreenBase
 
     public void OnClickShowGdPrWindow()
     {
+        gdprWindow.SetActive(true);
+        SavesManager.Instance.GdprWindowShown = true;
     }
 
     private void OnProductPurchaseComplete(Product product, bool completed)

@@ -43,5 +43,6 @@ public class ObjectMover : MonoBehaviour
     {
         // Calls accumulate: three calls with moveDelta 4 put the target 12 units further along z.
         nextMovePosition = new Vector3(nextMovePosition.x, nextMovePosition.y, nextMovePosition.z + moveDelta);
+        OnMoveStartAction.Invoke();
     }
 }

@@ -60,6 +60,7 @@ public class RewardSkateAnimCallback : MonoBehaviour
     public void AnimationEnded()
     {
         SavesManager.Instance.CurrentSkateIndex = unlockedSkateIndex;
+        skateSkinChoose.SetStartSkate();
         SavesManager.Instance.SetKeyToUnlock("skateunlocked_" + unlockedSkateIndex);
         SavesManager.Instance.TotalCrystalsCount -= GameManager.Instance.firstCharacterUnlockPrice;
         transform.parent.gameObject.SetActive(false);        

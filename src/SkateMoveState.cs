@@ -1,0 +1,1 @@
+public enum SkateMoveState { Descending, Ramping, Ascending }
