@@ -88,7 +88,6 @@ public class GameOverUI : ScreenBase
         // These handlers are removed in OnClickRestart; OnDisable removes only the ad-video
         // handler, so the purchase handlers stay attached if the screen is disabled some other
         // way.
-        AdsController.Instance.OnIncentivizedComplete += AwardedVideoCompleted;
         InAppsController.Instance.OnProductPurchaseComplete += OnProductPurchaseComplete;
         InAppsController.Instance.OnProductRestoreComplete += OnProductRestoreComplete;
         InAppsController.Instance.OnProductPurchaseFailed += OnProductPurchaseFailed;
@@ -159,6 +158,11 @@ public class GameOverUI : ScreenBase
     private void ScoreSubmitted(bool success)
     {
         print("Score submitted status: " + success);
+    }
+
+    private void OnEnable()
+    {
+        AdsController.Instance.OnIncentivizedComplete += AwardedVideoCompleted;
     }
 
     private void OnDisable()

@@ -52,6 +52,7 @@ public class InGameUI : MonoBehaviourSingleton<InGameUI>
     {        
         score = 0;
         PlayerPrefs.SetInt("LatestScore", score);
+        SavesManager.Instance.CurrentScore = score;
         didFirstJump = false;
         mainCamera = Camera.main;
         audioSource = GetComponent<AudioSource>();

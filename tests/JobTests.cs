@@ -1,8 +1,10 @@
 // One test a job of shared/jobs.md, played through the scene as the player plays it.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Heyzap;
 using RalvoTo.Plugins.Social;
+using RalvoTo.Plugins.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -158,6 +160,9 @@ public class JobTests : Play
         Assert.True(Game.Click("OnClickStore"));
         Assert.False(Over);
         Assert.Contains("StoreScreen", Game.Status());
+        Assert.True(Game.Click("NavigateToNextScreen"));
+        Assert.True(Over);
+        Restart();
     }
 
     [Fact]
@@ -175,7 +180,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void GiftGrantsCrystals()
+    public void GiftAndCrystalVideoGrantCrystals()
     {
         int number = SavesManager.Instance.FirstGameOverNumber;
         Assert.InRange(number, 2, 3);
@@ -191,6 +196,17 @@ public class JobTests : Play
         Assert.Equal(crystals + 30, SavesManager.Instance.TotalCrystalsCount);
         Assert.Equal(24, SavesManager.Instance.NextAwardCrystalCount);
         Assert.Equal("+30", Scene.GameOver.RewardValueText.text);
+        for (int gameOver = number; gameOver < 4; gameOver++)
+        {
+            Restart();
+            Crash();
+        }
+        Assert.True(Game.Click("OnClickRevive"));
+        Assert.True(Land());
+        Assert.False(Land());
+        crystals = SavesManager.Instance.TotalCrystalsCount;
+        Assert.True(Game.Click("OnClickCrystalRewards"));
+        Assert.Equal(crystals + 24, SavesManager.Instance.TotalCrystalsCount);
     }
 
     [Fact]
@@ -280,11 +296,13 @@ public class JobTests : Play
     [Fact]
     public void ChallengeRewardPaysWholePositiveCoins()
     {
+        var placed = (HeyplayController)typeof(SingletonInstance<HeyplayController>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.True(placed != null);
         var claimed = new List<int>();
-        HeyplayController.Instance.CoinsRewardClaimed += claimed.Add;
+        placed.CoinsRewardClaimed += claimed.Add;
         foreach (object coins in new object[] { 5, "7", "abc", "0", "-3", "2.5" })
-            HeyplayController.Instance.gameObject.SendMessage("OnRewardClaimed", new Dictionary<string, object> { { "AwardCoins", coins } });
-        HeyplayController.Instance.gameObject.SendMessage("OnRewardClaimed", new Dictionary<string, object>());
+            placed.gameObject.SendMessage("OnRewardClaimed", new Dictionary<string, object> { { "AwardCoins", coins } });
+        placed.gameObject.SendMessage("OnRewardClaimed", new Dictionary<string, object>());
         Assert.Equal(new[] { 5, 7 }, claimed);
     }
 

@@ -131,16 +131,19 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void GiftsComeOnTheirGameOversAndShrink()
+    public void GiftsAndVideosComeOnTheirGameOversAndShrink()
     {
         PlayerPrefs.SetInt("FirstGameOverNumber", 2);
         var gifts = new List<int>();
-        for (int gameOver = 1; gameOver <= 7; gameOver++)
+        var videos = new List<int>();
+        for (int gameOver = 1; gameOver <= 10; gameOver++)
         {
             ShowGameOver();
             if (Up(Scene.GameOver.GiftObject.transform.GetChild(1).gameObject)) gifts.Add(gameOver);
+            if (Up(Scene.GameOver.CrystalRewardUi)) videos.Add(gameOver);
         }
-        Assert.Equal(new[] { 2, 3, 6 }, gifts);
+        Assert.Equal(new[] { 2, 5, 10 }, gifts);
+        Assert.Equal(new[] { 4, 9 }, videos);
 
         int crystals = SavesManager.Instance.TotalCrystalsCount;
         Scene.GameOver.OnlClickGift(0);
@@ -169,19 +172,17 @@ public class RuleTests : Play
         Assert.False(Up(Scene.GameOver.ReviveUiObject));
         ShowGameOver();
         Assert.False(Up(Scene.GameOver.ReviveUiObject));
+        Restart();
+        Crash();
+        Assert.False(Up(Scene.GameOver.ReviveUiObject));
+        Assert.Contains("I scored 0 points", Said(() => Game.Click("OnClickShare")));
     }
 
     [Fact]
-    public void CrystalVideoOrInterstitialOnTheirGameOvers()
+    public void InterstitialInsteadOfCrystalVideo()
     {
         SavesManager.Instance.HighScore = 100;
         SavesManager.Instance.FirstGameOverAppeared = 1;
-        SavesManager.Instance.GameOverCount = 3;
-        ShowGameOver();
-        Assert.True(Up(Scene.GameOver.CrystalRewardUi));
-        ShowGameOver();
-        Assert.False(Up(Scene.GameOver.CrystalRewardUi));
-
         GameManager.Instance.InterstitialShowTime = 1;
         GameManager.Instance.RunInterstitial = true;
         Game.Step(1.1f);
