@@ -32,15 +32,7 @@ public abstract class Play : IDisposable
 
     protected static Game Scene => Game.Current;
 
-    protected static T Field<T>(object target, string name)
-    {
-        for (Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (field != null) return (T)field.GetValue(target);
-        }
-        throw new MissingFieldException(name);
-    }
+    protected static T Field<T>(object target, string name) => (T)Game.FieldOf(target, name).GetValue(target);
 
     /// <summary>Touches to start and waits until the board takes off from the first ramp.</summary>
     protected static void StartRun()
