@@ -15,7 +15,7 @@ public class CustomiPhoneXPositionDelta : MonoBehaviour {
             g.SetActive(false);
 
             if (iphoneXNotchDelta != 0)
-                Instantiate(g, new Vector3(g.transform.position.x, g.transform.position.y - iphoneXNotchDelta, g.transform.position.z), Quaternion.identity, g.transform.parent);
+                Instantiate(g, new Vector3(g.transform.position.x, g.transform.position.y - iphoneXNotchDelta, g.transform.position.z), Quaternion.identity, g.transform.parent).SetActive(true);
         }
 #endif
     }

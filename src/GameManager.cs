@@ -189,6 +189,7 @@ public class GameManager : MonoBehaviour
 	/// used.
 	/// </summary>
 	IEnumerator OpenFacebook(){
+		leftApp = false;
 		Application.OpenURL ("fb://page/000000000000000");
 		yield return new WaitForSeconds (1);
 
@@ -200,6 +201,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	IEnumerator OpenInstagram(){
+		leftApp = false;
 		Application.OpenURL ("instagram://user?username=examplestudio");
 		yield return new WaitForSeconds (1);
 		if (leftApp) {

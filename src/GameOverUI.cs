@@ -217,7 +217,7 @@ public class GameOverUI : ScreenBase
         // price deducted in RewardSkateAnimCallback can always be paid.
         if (SavesManager.Instance.TotalCrystalsCount >= GameManager.Instance.firstCharacterUnlockPrice)
         {
-            RandomUnlockObj.SetActive(true);
+            RandomUnlockObj.SetActive(SavesManager.Instance.AllSkatesAreUnlocked == 0);
             RandomSkateUnlockParent.SetActive(true);
             RandomSkateUnlockButtonParent.SetActive(true);
         }
@@ -335,6 +335,7 @@ public class GameOverUI : ScreenBase
 			if (gameOverCount == SavesManager.Instance.FirstGameOverNumber)
 			{
 				GiftObject.transform.GetChild(1).gameObject.SetActive(true);
+				giftRewardsShown = true;
 				SavesManager.Instance.FirstGameOverAppeared = 1;
 			}
 		}

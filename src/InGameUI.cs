@@ -82,7 +82,8 @@ public class InGameUI : MonoBehaviourSingleton<InGameUI>
 			{
                 perfectScoreText.text = perfectScoreWord.GetLocalisedValue() + " \n " + perfectCounter + "X";
 				audioSource.clip = pointSounds[1];
-				audioSource.Play();
+				if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
+					audioSource.Play();
 				this.score += score;
 				perfectAnimator.SetTrigger("score");
 				scoreText.text = "+" + score;
@@ -104,7 +105,8 @@ public class InGameUI : MonoBehaviourSingleton<InGameUI>
 			if (curReward > 0)
 			{
 				audioSource.clip = pointSounds[0];
-				audioSource.Play();
+				if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
+					audioSource.Play();
 				score += curReward;
 				scoreText.text = "+" + curReward;
 				scoreSanimator.SetTrigger("score");

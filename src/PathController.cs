@@ -102,6 +102,7 @@ public class PathController : MonoBehaviour
     public Vector3[] GetRampPath(int index)
     {
         InitPathsData();
+        InitRampPath();
         return rampPathPoints;
     }
 
@@ -118,6 +119,7 @@ public class PathController : MonoBehaviour
     public Vector3[] GetFallingPath(int index)
     {
         InitPathsData();
+        InitRampPath();
         return currentFallingPathPoints;
     }
 
@@ -217,13 +219,14 @@ public class PathController : MonoBehaviour
         {
 
             // The pool's first child is copied, not moved, so the pool keeps its template.
+            Transform spawnPoint = bonusSpawnPossiblePoints[Random.Range(0, bonusSpawnPossiblePoints.Length)];
             var bonus1 = Instantiate(
                              bonusTransform.gameObject,
-                             bonusSpawnPossiblePoints[Random.Range(0, bonusSpawnPossiblePoints.Length)].position,
+                             spawnPoint.position,
                              Quaternion.Euler(0, 90, 0));
             if (bonus1 != null)
             {
-                bonus1.transform.SetParent(bonusSpawnPossiblePoints[Random.Range(0, bonusSpawnPossiblePoints.Length)]);
+                bonus1.transform.SetParent(spawnPoint);
             }
         }
     }

@@ -391,7 +391,8 @@ public class SkateMover : MonoBehaviour
             rotateAudio.Play();
         }
         rampLoopAudio.Stop();
-        rampEndAudio.Play();
+        if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
+            rampEndAudio.Play();
 
 
         //RampUpdate
@@ -499,8 +500,11 @@ public class SkateMover : MonoBehaviour
             alignBodyCourutine = StartCoroutine(AlignFlipBodyToPathCoroutine());
         }
 
-        rampStartAudio.Play();
-        rampLoopAudio.Play();
+        if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
+        {
+            rampStartAudio.Play();
+            rampLoopAudio.Play();
+        }
 
         // Cycles through the ramp children: after reaching childCount minus 1 it wraps to 0.
         rampsCounter = (rampsCounter > RampsParent.childCount - 2) ? 0 : rampsCounter + 1;
@@ -723,12 +727,13 @@ public class SkateMover : MonoBehaviour
         float flipAngle = curAngle / curAirTime / rotateScale;
 
         Quaternion step = Quaternion.AngleAxis(flipAngle * Time.deltaTime * startRotateSpeed, Vector3.right);
+        float finishAngleCounter = 0;
 
         // Stops once the angle accumulated since the release reaches verticalSkateAngle.
-        while (rotateAngleCounter <= verticalSkateAngle)
+        while (finishAngleCounter <= verticalSkateAngle)
         {
             step = Quaternion.AngleAxis(flipAngle * Time.deltaTime * startRotateSpeed, Vector3.right);
-            rotateAngleCounter += Mathf.Abs(flipAngle * Time.deltaTime * startRotateSpeed);
+            finishAngleCounter += Mathf.Abs(flipAngle * Time.deltaTime * startRotateSpeed);
             skateFlipBody.transform.localRotation *= step;
             yield return null;
         }
@@ -763,6 +768,7 @@ public class SkateMover : MonoBehaviour
 
         // Reset to step 2, the same step used after a non-perfect landing.
         prevRotateCount = lastRotateCount = 2;
+        lastLandingType = SkateLandingType.NoLanding;
 
         firstTriesFinished = false;
 

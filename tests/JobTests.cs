@@ -39,6 +39,7 @@ public class JobTests : Play
     [Fact]
     public void ScorePaysLoopsOnLandings()
     {
+        PlayerPrefs.SetInt("SoundIsOn", 0);
         StartRun();
         Flip(150, 1);
         Assert.Equal("+2", Scene.InGame.scoreText.text);
@@ -49,6 +50,8 @@ public class JobTests : Play
         Game.Step(1);
         Assert.Equal("", Scene.InGame.scoreText.text);
         Assert.Equal("4", Scene.InGame.globalScoreText.text);
+        Assert.False(Scene.InGame.GetComponent<AudioSource>().isPlaying);
+        Assert.DoesNotContain(Scene.Skate.skateMoveBody.GetComponents<AudioSource>(), audio => audio.isPlaying);
         Assert.False(Land());
         Assert.Equal(4, SavesManager.Instance.HighScore);
         Assert.Equal("4", Scene.GameOver.latestScoreText.text);
@@ -243,7 +246,7 @@ public class JobTests : Play
     [Fact]
     public void CrossPromotionAfterReviveOffer()
     {
-        PlayerPrefs.SetInt("FirstGameOverNumber", 3);
+        PlayerPrefs.SetInt("FirstGameOverNumber", 4);
         for (int gameOver = 1; gameOver < 3; gameOver++)
         {
             Crash();
@@ -287,6 +290,7 @@ public class JobTests : Play
         Assert.Equal(4, grid.childCount);
         Assert.False(grid.GetChild(0).gameObject.activeSelf);
         Assert.Equal(-40f, grid.GetChild(3).position.y, 3);
+        Assert.True(grid.GetChild(3).gameObject.activeSelf);
 #else
         Assert.Equal(3, grid.childCount);
         Assert.True(grid.GetChild(0).gameObject.activeSelf);

@@ -27,9 +27,11 @@ public class RuleTests : Play
         Flip(150);
         Assert.True(Land());
         Flip(125);
-        float released = Field<float>(Scene.Skate, "rotateAngleCounter");
-        Game.Step(0.5f);
-        Assert.True(Field<float>(Scene.Skate, "rotateAngleCounter") > released + 10);
+        Transform board = Scene.Skate.skateFlipBody.transform;
+        Quaternion released = board.localRotation, landed = released;
+        for (int frame = 0; frame < 120 && Scene.Skate.skateMoveState == SkateMoveState.Ascending; frame++, landed = board.localRotation)
+            Game.Step(Game.FrameStep);
+        Assert.InRange(Quaternion.Angle(released, landed), 30f, 32f);
         Assert.True(Land());
         Assert.Equal(new[] { Landing.Perfect, Landing.Normal }, landings);
         Flip(100);
@@ -99,6 +101,8 @@ public class RuleTests : Play
         Assert.Same(Level(2, 0), ends[11]);
         path.UpdatePathHeight(-1, false);
         Assert.Same(last, ends[11]);
+        Assert.Equal(ends.Take(4).Select(end => end.position), path.GetFallingPath(0));
+        Assert.Equal(ends[0].position, path.GetRampPath(0)[6]);
     }
 
     [Fact]
