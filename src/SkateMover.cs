@@ -213,10 +213,10 @@ public class SkateMover : MonoBehaviour
 
         AudioListener.volume = 1;
 
-        tutorialIsOn = (PlayerPrefs.GetInt("tutorial", 0) < tutorialShowCount) ? true : false;
+        tutorialIsOn = PlayerPrefs.GetInt("tutorial", 0) < tutorialShowCount;
         // This overwrites the line above, so only the session count decides whether the tutorial
         // is on.
-        tutorialIsOn = (SavesManager.Instance.TotalGameSessionsCount >= Constants.GameSessionCountConst) ? false : true;
+        tutorialIsOn = SavesManager.Instance.TotalGameSessionsCount < Constants.GameSessionCountConst;
 
         rampsObjMover.GenerateCrystals();
     }
@@ -492,9 +492,6 @@ public class SkateMover : MonoBehaviour
         movingRamps = false;
 
         //reset body
-        Quaternion initialFlipBodyIdentity = leftDiagonalRot;
-        float curDeltaFlipAngle = Quaternion.Angle(skateFlipBody.transform.localRotation, initialFlipBodyIdentity);
- 
         if (alignBodyCourutine == null)
         {
             alignBodyCourutine = StartCoroutine(AlignFlipBodyToPathCoroutine());
@@ -539,9 +536,9 @@ public class SkateMover : MonoBehaviour
                     startMoveTime = initTime;
                     jumpTween.setTime(startMoveTime);
 
-                    int tutorialShowCount = PlayerPrefs.GetInt("tutorial", 0);
-                    tutorialShowCount++;
-                    PlayerPrefs.SetInt("tutorial", tutorialShowCount);
+                    int shownTutorialsCount = PlayerPrefs.GetInt("tutorial", 0);
+                    shownTutorialsCount++;
+                    PlayerPrefs.SetInt("tutorial", shownTutorialsCount);
                 }
             }
 
@@ -561,8 +558,6 @@ public class SkateMover : MonoBehaviour
                 movingRamps = false;
                 tapped = true;
                 angleCounter = 0;
-
-                Quaternion resetRot = leftDiagonalRot;
 
                 touchParticle.position = new Vector3(touchParticle.transform.position.x, skateMoveBody.transform.position.y + 0.4f, skateMoveBody.transform.position.z); // y here is a bit fix on smoke place
 
@@ -664,8 +659,8 @@ public class SkateMover : MonoBehaviour
                         }
                     }
 
-                    float ff = (tutorialIsOn) ? 360 : 180;
-                    if (scoreLoopCounter >= ff)
+                    float loopAngle = (tutorialIsOn) ? 360 : 180;
+                    if (scoreLoopCounter >= loopAngle)
                     {
                         lastRotateCounter++;
                         scoreLoopCounter = 0;
