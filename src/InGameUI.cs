@@ -77,16 +77,16 @@ public class InGameUI : MonoBehaviourSingleton<InGameUI>
 		if (landingType == SkateMover.SkateLandingType.Perfect)
 		{
             perfectCounter++;
-			int score = perfectCounter * curReward;
-			if (score > 0)
+			int perfectScore = perfectCounter * curReward;
+			if (perfectScore > 0)
 			{
                 perfectScoreText.text = perfectScoreWord.GetLocalisedValue() + " \n " + perfectCounter + "X";
 				audioSource.clip = pointSounds[1];
 				if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
 					audioSource.Play();
-				this.score += score;
+				score += perfectScore;
 				perfectAnimator.SetTrigger("score");
-				scoreText.text = "+" + score;
+				scoreText.text = "+" + perfectScore;
 				scoreSanimator.SetTrigger("score");
 			}
 		}
