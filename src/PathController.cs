@@ -35,8 +35,7 @@ public class PathController : MonoBehaviour
     /// </summary>
     void InitPathsData()
     {
-        if (!
-            pathsInitialized)
+        if (!pathsInitialized)
         {
             rampsObjectmover = GetComponentInParent<RampsObjectMover>();
             startHeight = rampsObjectmover.CurrentHeightIndex;
@@ -220,13 +219,13 @@ public class PathController : MonoBehaviour
 
             // The pool's first child is copied, not moved, so the pool keeps its template.
             Transform spawnPoint = bonusSpawnPossiblePoints[Random.Range(0, bonusSpawnPossiblePoints.Length)];
-            var bonus1 = Instantiate(
+            var spawnedBonus = Instantiate(
                              bonusTransform.gameObject,
                              spawnPoint.position,
                              Quaternion.Euler(0, 90, 0));
-            if (bonus1 != null)
+            if (spawnedBonus != null)
             {
-                bonus1.transform.SetParent(spawnPoint);
+                spawnedBonus.transform.SetParent(spawnPoint);
             }
         }
     }
