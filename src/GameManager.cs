@@ -157,7 +157,7 @@ public class GameManager : MonoBehaviour
     public void GdprWindowShown(string shownFlag)
     {
         // Only the exact text "true" records true; anything else records false.
-        SavesManager.Instance.GdprWindowShown = shownFlag == "true" ? true : false;
+        SavesManager.Instance.GdprWindowShown = shownFlag == "true";
     }
 
     public void squareIsReady(string parameter)
