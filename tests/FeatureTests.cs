@@ -1,4 +1,4 @@
-// One test a job of shared/jobs.md, played through the scene as the player plays it.
+// One test for each thing the game offers, played through the scene as the player plays it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class JobTests : Play
+public class FeatureTests : Play
 {
     [Fact]
     public void RunStartsOnFirstTouch()
