@@ -389,10 +389,9 @@ public class SkateMover : MonoBehaviour
         if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
         {
             rotateAudio.Play();
+            rampEndAudio.Play();
         }
         rampLoopAudio.Stop();
-        if (PlayerPrefs.GetInt("SoundIsOn", 1) == 1)
-            rampEndAudio.Play();
 
 
         //RampUpdate
